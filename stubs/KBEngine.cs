@@ -13,8 +13,7 @@ namespace KBEngine
 
     public class Event
     {
-        static List<(string name, object obj, string method)> outs = new();
-        static List<(string name, object obj, string method)> ins = new();
+        static List<(string name, object obj, string method)> outs = new(), ins = new();
 
         public static void registerOut(string eventname, object obj, string funcname) { outs.Add((eventname, obj, funcname)); }
         public static void deregisterOut(string eventname, object obj, string funcname) { outs.Remove((eventname, obj, funcname)); }

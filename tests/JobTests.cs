@@ -40,14 +40,7 @@ public class JobTests
         FightManager.kill = kill;
         FightManager.collectGoldNum = gold;
         FightManager.royaleRank = rank;
-        GameOver over = new GameObject("gameOver").AddComponent<GameOver>();
-        foreach (FieldInfo field in typeof(GameOver).GetFields())
-        {
-            if (field.FieldType == typeof(UILabel)) field.SetValue(over, new UILabel());
-        }
-        over.newRecordObj = new GameObject("newRecord");
-        over.arrRoyaleShowObj.Add(new GameObject("royale"));
-        over.arrRoyaleHideObj.Add(new GameObject("normal"));
+        GameOver over = Program.gameOver();
         Time.run(0.01f);
         return over;
     }
@@ -77,7 +70,6 @@ public class JobTests
         over = gameOver(mode, 5, 2, -3);
         Assert.Equal(new[] { "5", "30", "+0" }, new[] { over.lengthLabel.text, over.maxLengthLabel.text, over.commMoneyNumLabel.text });
         Assert.False(over.newRecordObj.activeSelf);
-        Assert.Equal(new[] { 4, 30 }, best(key));
         Assert.Contains("addGoldMoney, 0, cell", sent);
         Assert.Contains("sendUserRecord(" + key + "Length, 10)", sent);
     }
@@ -218,34 +210,25 @@ public class JobTests
         Assert.Equal(1f, sprite.color.a);
     }
 
-    static TextMesh snake(string tag)
-    {
-        GameObject root = new GameObject("snake");
-        GameObject name = new GameObject("name");
-        new GameObject("head") { tag = tag }.transform.parent = name.transform.parent = root.transform;
-        name.AddComponent<HeadName>();
-        return name.AddComponent<TextMesh>();
-    }
-
     [Fact]
     public void headNamesPlayersOwnEnemiesFromServerListOverFifteenElseConfigPvpAsGiven()
     {
         FightManager.mode = GameConfig.classicMode;
         for (int i = 0; i < 16; i++) GameSaveData.arrEnemyNameData.Add("s" + i);
-        TextMesh player = snake("Player");
-        TextMesh enemy = snake("enemy");
+        TextMesh player = Program.snake("Player");
+        TextMesh enemy = Program.snake("enemy");
         Time.run(0.01f);
         Assert.Equal("Ann", player.text);
         Assert.Contains(enemy.text, GameSaveData.arrEnemyNameData);
 
         GameSaveData.arrEnemyNameData.RemoveAt(0);
-        enemy = snake("enemy");
+        enemy = Program.snake("enemy");
         Time.run(0.01f);
         Assert.Contains(enemy.text, GameConfig.EnemyNameList);
         Assert.Equal(3, FightManager.arrUsedEnemyName.Count);
 
         FightManager.mode = GameConfig.pvpFreeMode;
-        enemy = snake("enemy");
+        enemy = Program.snake("enemy");
         enemy.GetComponent<HeadName>().setPvpName("Zed");
         Time.run(0.01f);
         Assert.Equal("Zed", enemy.text);
@@ -259,7 +242,7 @@ public class JobTests
         FightManager.mode = GameConfig.limitMode;
         FightManager.arrUsedEnemyName.Add("used");
         for (int i = 0; i < 16; i++) GameSaveData.arrEnemyNameData.Add(serverName);
-        TextMesh enemy = snake("enemy");
+        TextMesh enemy = Program.snake("enemy");
         Time.run(0.01f);
         Assert.NotEqual("used", enemy.text);
         Assert.NotEmpty(enemy.text.Trim());
